@@ -21,6 +21,16 @@ namespace BelvoVik.Tac.ClientServices.StandIn
         private static void Main(string[] args)
         {
             string version = Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            HeartbeatDto heartbeat = new HeartbeatDto
+            {
+                ProductName = ConfigurationManager.AppSettings["ProductName"],
+                CoreVersion = version,
+                Status = "Running",
+                ContractVersion = ConfigurationManager.AppSettings["ContractVersion"],
+                HostCoreVersion = version,
+                HostVersion = version,
+            };
+            byte[] body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(heartbeat));
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + int.Parse(args[0]) + "/");
             listener.Start();
@@ -39,16 +49,6 @@ namespace BelvoVik.Tac.ClientServices.StandIn
                         continue;
                     }
 
-                    HeartbeatDto heartbeat = new HeartbeatDto
-                    {
-                        ProductName = ConfigurationManager.AppSettings["ProductName"],
-                        CoreVersion = version,
-                        Status = "Running",
-                        ContractVersion = ConfigurationManager.AppSettings["ContractVersion"],
-                        HostCoreVersion = version,
-                        HostVersion = version,
-                    };
-                    byte[] body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(heartbeat));
                     response.ContentType = "application/json";
                     response.OutputStream.Write(body, 0, body.Length);
                 }
