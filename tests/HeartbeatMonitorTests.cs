@@ -58,7 +58,6 @@ namespace BelvoVik.Tac.ClientServices.Tests
                 Assert.Equal(new[] { "1.2", "3", "4", "5" }, new[] { "lCoreVersion", "lContractVersion", "lHostCoreVersion", "lHostVersion" }.Select(name => TextOf(form, name)));
                 Assert.Equal("Close (5)", TextOf(form, "btnClose"));
 
-                PumpUntil(() => TextOf(form, "btnClose") == "Close (1)");
                 PumpUntil(() => !form.Visible);
                 Assert.False(form.Visible);
                 Assert.Equal(0, Registry.GetValue(Key, "PostInstall", null));

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using BelvoVik.Tac.ClientServices.Common.Resources.Exception;
 using BelvoVik.Tac.ClientServices.Host.Install;
 using Xunit;
