@@ -39,7 +39,7 @@ namespace BelvoVik.Tac.ClientServices.Common.Resources.Exception {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("BelvoVik.Tac.ClientServices.Core.Commands.Resources.Exception.LaunchProcessC" +
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("BelvoVik.Tac.ClientServices.Common.Resources.Exception.LaunchProcessC" +
                             "ommandError", typeof(LaunchProcessCommandError).Assembly);
                     resourceMan = temp;
                 }
