@@ -315,7 +315,7 @@ namespace BelvoVik.Tac.ClientServices.Host.Install
             // Auto-close starts only when the core version is non-empty. Enter then presses Close;
             // otherwise it presses Refresh.
             AutoCloseSecond.Enabled = !string.IsNullOrEmpty(_viewModel["CoreVersion"]);
-            AcceptButton = AutoCloseSecond.Enabled ? btnClose : (IButtonControl)btnHealthCheck;
+            AcceptButton = AutoCloseSecond.Enabled ? btnClose : btnHealthCheck;
         }
 
         private void RepaintHealthStatus()
