@@ -152,7 +152,7 @@ namespace BelvoVik.Tac.ClientServices.Host.Install
             }
 
             // Wait for file.
-            DateTime that = DateTime.UtcNow;
+            DateTime waitStart = DateTime.UtcNow;
             // For an executable in folder D, the marker is D\ready.dat.
             string path = Path.Combine(Path.GetDirectoryName(exePath), "ready.dat");
             // Under a debugger the wait is skipped entirely.
@@ -160,7 +160,7 @@ namespace BelvoVik.Tac.ClientServices.Host.Install
             {
                 // Gives up after 90 seconds of elapsed UTC time; with 200 ms sleeps that is about
                 // 450 polls.
-                while (DateTime.UtcNow.Subtract(that).TotalSeconds < 90)
+                while (DateTime.UtcNow.Subtract(waitStart).TotalSeconds < 90)
                 {
                     try
                     {
