@@ -461,7 +461,6 @@ namespace BelvoVik.Tac.ClientServices.Host.Install
         /// </summary>
         public HeartbeatDto HealthCheck()
         {
-            HeartbeatDto healthCheckResponse = null;
             Exception exception = null;
             foreach (string binding in LoadBindings())
             {
@@ -485,8 +484,7 @@ namespace BelvoVik.Tac.ClientServices.Host.Install
                         }
                     }
 
-                    healthCheckResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<HeartbeatDto>(resp);
-                    return healthCheckResponse;
+                    return JsonConvert.DeserializeObject<HeartbeatDto>(resp);
                 }
                 catch (Exception exp)
                 {
@@ -499,7 +497,7 @@ namespace BelvoVik.Tac.ClientServices.Host.Install
                 throw new InvalidOperationException(@"Unable to connect to Client Services.", exception);
             }
 
-            return healthCheckResponse;
+            return null;
         }
 
         protected override void Dispose(bool disposing)
